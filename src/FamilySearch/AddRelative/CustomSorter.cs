@@ -1,0 +1,153 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Globalization;
+
+using FTM.UI.Converters;
+
+using PersonContainer = Fenbera.PersonModel.Container;
+
+namespace FTM.UI.FamilySearch.AddRelative
+{
+  /// <summary>
+  /// Sorts the DataGrid on Relations FamilySearch.
+  /// </summary>
+  internal class CustomSorter : ICustomSorter
+  {
+    /// <summary>
+    /// Converts a family relation into the text shown in a column.
+    /// </summary>
+    private readonly PMFamilyRelationConverter _converter = new PMFamilyRelationConverter();
+
+    /// <summary>
+    /// Gets or sets the sort direction.
+    /// </summary>
+    /// <value>
+    /// The sort direction.
+    /// </value>
+    public ListSortDirection SortDirection { get; set; }
+
+    /// <summary>
+    /// Gets or sets the sort column.
+    /// </summary>
+    /// <value>
+    /// The sort column.
+    /// </value>
+    public ListSortColumn SortColumn { get; set; }
+
+    /// <summary>
+    /// Gets or sets the data context container.
+    /// </summary>
+    /// <value>
+    /// The data context container.
+    /// </value>
+    public PersonContainer DataContextContainer { get; set; }
+
+    /// <summary>
+    /// Sorts by DataGrid columns.
+    /// </summary>
+    /// <param name="x">The x.</param>
+    /// <param name="y">The y.</param>
+    /// <returns>
+    /// The sort based on the column.
+    /// </returns>
+    public int Compare(object x, object y)
+    {
+      ListSortType sortType;
+      string relation1, relation2;
+      switch (SortColumn)
+      {
+        case ListSortColumn.Name:
+          sortType = ListSortType.String;
+          relation1 = GetRelationObject(x, "P");
+          relation2 = GetRelationObject(y, "P");
+          break;
+        case ListSortColumn.Relation:
+          sortType = ListSortType.String;
+          relation1 = GetRelationObject(x, "T");
+          relation2 = GetRelationObject(y, "T");
+          break;
+        case ListSortColumn.FSID:
+          sortType = ListSortType.String;
+          relation1 = GetRelationObject(x, "ID");
+          relation2 = GetRelationObject(y, "ID");
+          break;
+        case ListSortColumn.Birth:
+          sortType = ListSortType.Date;
+          relation1 = GetRelationObject(x, "B");
+          relation2 = GetRelationObject(y, "B");
+          break;
+        case ListSortColumn.Death:
+          sortType = ListSortType.Date;
+          relation1 = GetRelationObject(x, "D");
+          relation2 = GetRelationObject(y, "D");
+          break;
+        default:
+          return 0;
+      }
+
+      DateTime date1, date2;
+      if (sortType == ListSortType.Date && DateTime.TryParse(relation1, out date1) && DateTime.TryParse(relation2, out date2))
+      {
+        switch (SortDirection)
+        {
+          case ListSortDirection.Ascending:
+            return DateTime.Compare(date1, date2);
+          default:
+            return DateTime.Compare(date2, date1);
+        }
+      }
+
+      switch (SortDirection)
+      {
+        case ListSortDirection.Ascending:
+          return string.Compare(relation1, relation2, StringComparison.CurrentCulture);
+        default:
+          return string.Compare(relation2, relation1, StringComparison.CurrentCulture);
+      }
+    }
+
+    /// <summary>
+    /// Gets the relation object.
+    /// </summary>
+    /// <param name="z">The z.</param>
+    /// <param name="parameter">The parameter.</param>
+    /// <returns>
+    /// The string of the relation object.
+    /// </returns>
+    private string GetRelationObject(object z, string parameter)
+    {
+      return _converter.Convert(new[] { z, DataContextContainer }, null, parameter, CultureInfo.CurrentCulture).ToString();
+    }
+  }
+
+  /// <summary>
+  /// Definition of what a 'column' sorter must be.
+  /// </summary>
+  internal interface ICustomSorter : IComparer
+  {
+    /// <summary>
+    /// Gets or sets sort direction.
+    /// </summary>
+    /// <value>
+    /// The sort direction.
+    /// </value>
+    ListSortDirection SortDirection { get; set; }
+
+    /// <summary>
+    /// Gets or sets the sort column.
+    /// </summary>
+    /// <value>
+    /// The sort column.
+    /// </value>
+    ListSortColumn SortColumn { get; set; }
+
+    /// <summary>
+    /// Gets or sets the data for the DataGrid's column.
+    /// </summary>
+    /// <value>
+    /// The data for the DataGrid's column.
+    /// </value>
+    PersonContainer DataContextContainer { get; set; }
+  }
+}

@@ -1,0 +1,35 @@
+using System.Collections;
+using System.ComponentModel;
+using Ancestry.PersonModel;
+
+namespace FTM.UI.FamilySearch.AddRelative
+{
+    internal enum ListSortColumn
+    {
+        Name,
+        Relation,
+        FSID,
+        Birth,
+        Death,
+        Unknown
+    }
+
+    internal enum ListSortType
+    {
+        String,
+        Date,
+        Integer,
+        Unknown
+    }
+
+    internal interface ICustomSorter : IComparer
+    {
+        ListSortDirection SortDirection
+        {
+            get;
+            set;
+        }
+        ListSortColumn SortColumn { get; set; }
+        Container DataContextContainer { get; set; }
+    }
+}
