@@ -7,10 +7,9 @@ using System.Text;
 using System.Windows;
 using System.Windows.Data;
 using Ancestry.PersonModel;
+using Container = Ancestry.PersonModel.Container;
 using MyFamily.Shared.Properties;
 using MyFamily.Shared;
-using MyFamily.Shared.Data;
-using MyFamily.Shared.Interfaces;
 using FTM.Shared;
 using FTM.Shared.Controls;
 

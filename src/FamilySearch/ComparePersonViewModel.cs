@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Ancestry.PersonModel;
-using FTM.Services.Contracts;
+using Container = Ancestry.PersonModel.Container;
 using FTM.Shared.ViewModels;
 using FTM.UI.Converters;
 using FTM.UI.Extensions;

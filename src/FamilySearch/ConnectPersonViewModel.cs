@@ -5,9 +5,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
 using Ancestry.PersonModel;
+using Container = Ancestry.PersonModel.Container;
 using FTM.Data.PersonModel;
 using FTM.Shared.ViewModels;
-using InlineComparer = FTM.UI.FamilySearch.InlineComparer<System.Tuple<Ancestry.PersonModel.Event, Ancestry.PersonModel.Event>>;
+using InlineComparer = FTM.UI.InlineComparer<System.Tuple<Ancestry.PersonModel.Event, Ancestry.PersonModel.Event>>;
 
 namespace FTM.UI.FamilySearch
 {

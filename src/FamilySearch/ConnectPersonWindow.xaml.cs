@@ -21,12 +21,9 @@ using System.Windows.Navigation;
 using Ancestry.PersonModel;
 using FTM.Data;
 using FTM.Shared;
-using FTM.Shared.Logging;
 using FTM.UI.Controls;
 using FTM.UI.FamilySearch.ConnectPerson;
 using FTM.UI.Properties;
-using FTM.UI.ViewModels;
-using FTM.UI.Views;
 
 namespace FTM.UI.FamilySearch
 {

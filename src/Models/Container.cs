@@ -5,7 +5,6 @@ using Ancestry.PersonModel;
 using FTM.Data;
 using FTM.Services;
 using FTM.Services.FamilySearch;
-using MyFamily.Shared.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PersonModel = Ancestry.PersonModel;

@@ -6,12 +6,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-using Fenbera.PersonModel;
+using Ancestry.PersonModel;
 using FTM.Data.PersonModel;
 using FTM.UI.Models;
 using RecordLinkage;
 
-using PersonContainer = Fenbera.PersonModel.Container;
+using PersonContainer = Ancestry.PersonModel.Container;
+using Person = Ancestry.PersonModel.Person;
 
 namespace FTM.UI.FamilySearch.AddRelative
 {

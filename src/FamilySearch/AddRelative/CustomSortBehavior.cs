@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-using PersonContainer = Fenbera.PersonModel.Container;
+using PersonContainer = Ancestry.PersonModel.Container;
 
 namespace FTM.UI.FamilySearch.AddRelative
 {

@@ -5,7 +5,7 @@ using System.Globalization;
 
 using FTM.UI.Converters;
 
-using PersonContainer = Fenbera.PersonModel.Container;
+using PersonContainer = Ancestry.PersonModel.Container;
 
 namespace FTM.UI.FamilySearch.AddRelative
 {

@@ -21,15 +21,4 @@ namespace FTM.UI.FamilySearch.AddRelative
         Integer,
         Unknown
     }
-
-    internal interface ICustomSorter : IComparer
-    {
-        ListSortDirection SortDirection
-        {
-            get;
-            set;
-        }
-        ListSortColumn SortColumn { get; set; }
-        Container DataContextContainer { get; set; }
-    }
 }

@@ -4,12 +4,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using Fenbera.PersonModel;
+using Ancestry.PersonModel;
 
 using FTM.UI.Converters;
 using FTM.UI.Models;
 
-using PersonContainer = Fenbera.PersonModel.Container;
+using PersonContainer = Ancestry.PersonModel.Container;
+using Person = Ancestry.PersonModel.Person;
 
 namespace FTM.UI.FamilySearch.AddRelative
 {

@@ -5,11 +5,11 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 
-using Fenbera.PersonModel;
+using Ancestry.PersonModel;
 
 using FTM.UI.Models;
 
-using PersonContainer = Fenbera.PersonModel.Container;
+using PersonContainer = Ancestry.PersonModel.Container;
 
 namespace FTM.UI.FamilySearch.AddRelative
 {

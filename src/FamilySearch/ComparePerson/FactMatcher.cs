@@ -6,8 +6,6 @@ using System.Reflection;
 using Ancestry.PersonModel;
 using FTM.UI.Converters;
 using FTM.UI.Properties;
-using FTM.UI.WindowsHelpers;
-using FTM.Data.Parsing;
 using FTM.Data.PersonModel;
 using RecordLinkage;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Fenbera.PersonModel;
+using Ancestry.PersonModel;
 
 namespace FTM.UI.FamilySearch.ComparePerson
 {

@@ -5,7 +5,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using FTM.UI.Extensions;
-using FTM.UI.ViewModels;
 
 namespace FTM.UI.FamilySearch.ConnectPerson
 {
