@@ -22,6 +22,8 @@ namespace FTM.UI.Merge
 
         private void Save_Click(object sender, RoutedEventArgs e)
         {
+            // The window has no model of its own: Save accepts the dialog for the host that opened it.
+            DialogResult = true;
         }
         private void Help_Click(object sender, RoutedEventArgs e)
         {

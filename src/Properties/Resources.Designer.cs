@@ -174,7 +174,7 @@ namespace FTM.UI.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0}, {1}-{2}.
+        ///   Looks up a localized string similar to {0}, {1}.
         /// </summary>
         public static string GeneralEventFormat {
             get {
@@ -234,7 +234,7 @@ namespace FTM.UI.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0}.
+        ///   Looks up a localized string similar to {0} and {1}.
         /// </summary>
         public static string ParentFormat {
             get {
