@@ -108,11 +108,7 @@ namespace Ancestry.PersonModel
         /// Reads a complete formal date, +yyyy-MM-dd with the sign optional.
         /// </summary>
         /// <exception cref="FormatException">The text is not such a date.</exception>
-        public NormalizedDate(string formal)
-            : this(DateTime.TryParseExact(Formal.Match(formal ?? string.Empty).Success ? formal.TrimStart('+') : null,
-                "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
-                ? date
-                : throw new FormatException("Not a formal date: " + formal))
+        public NormalizedDate(string formal) : this(ParseFormal(formal))
         {
         }
 
@@ -121,5 +117,16 @@ namespace Ancestry.PersonModel
         public int Month { get; }
 
         public int Day { get; }
+
+        private static DateTime ParseFormal(string formal)
+        {
+            if (formal != null && Formal.IsMatch(formal)
+                && DateTime.TryParseExact(formal.TrimStart('+'), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
+            {
+                return date;
+            }
+
+            throw new FormatException("Not a formal date: " + formal);
+        }
     }
 }
