@@ -78,11 +78,14 @@ namespace RecordLinkage
         /// <returns>The date as yyyy-MM-dd, or null when the text is no full date.</returns>
         public string Normalize(string text)
         {
+            return TryRead(text, out var date) ? date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : null;
+        }
+
+        internal bool TryRead(string text, out DateTime date)
+        {
             var formal = Formal.Match(text?.Trim() ?? string.Empty);
             var value = formal.Success ? formal.Groups[1].Value : text;
-            return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
-                ? date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)
-                : null;
+            return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
         }
     }
 
@@ -103,14 +106,12 @@ namespace RecordLinkage
 
         public float Match(IEntityCompareService service, string a, string b, object contextA, object contextB)
         {
-            var dateA = _normalizer.Normalize(a);
-            var dateB = _normalizer.Normalize(b);
-            if (dateA == null || dateB == null)
+            if (!_normalizer.TryRead(a, out var dateA) || !_normalizer.TryRead(b, out var dateB))
             {
                 return string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase) ? 1f : 0f;
             }
 
-            var days = Math.Abs((DateTime.Parse(dateA, CultureInfo.InvariantCulture) - DateTime.Parse(dateB, CultureInfo.InvariantCulture)).TotalDays);
+            var days = Math.Abs((dateA.Date - dateB.Date).TotalDays);
             return (float)Math.Max(0, 1 - days / DaysToNoMatch);
         }
     }
