@@ -7,20 +7,17 @@ namespace FTM.UI.Tests
 {
     public class NumericUpDownVMTests
     {
-        // Holds "5" between the bounds; double.TryParse reads the current culture, so fix it.
+        // Holds "5" between the bounds.
         private static NumericUpDownVM Create(double minValue = -10, bool allowDecimal = false)
         {
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            var vm = new NumericUpDownVM(5, 1, 100, minValue, allowDecimal);
-            vm.StringValue = "5";
-            return vm;
+            return new NumericUpDownVM(5, 1, 100, minValue, allowDecimal);
         }
 
         [Fact]
         public void UpAndDown_StepByStep_AndStopAtTheBounds_SelectingTheText()
         {
             var vm = new NumericUpDownVM(value: 3, step: 4, maxValue: 10, minValue: 0);
-            var seen = new List<(double, string, int)>();
+            var seen = new List<(double, string, int)> { (vm.Value, vm.StringValue, vm.SelectionLength) };
 
             vm.UpCommand.Execute(null);
             seen.Add((vm.Value, vm.StringValue, vm.SelectionLength));
@@ -33,7 +30,30 @@ namespace FTM.UI.Tests
             seen.Add((vm.Value, vm.StringValue, vm.SelectionLength));
             Assert.False(vm.DownCommand.CanExecute(null));
 
-            Assert.Equal(new[] { (7d, "7", 1), (10d, "10", 2), (0d, "0", 1) }, seen);
+            Assert.Equal(new[] { (3d, "3", 0), (7d, "7", 1), (10d, "10", 2), (0d, "0", 1) }, seen);
+        }
+
+        [Fact]
+        public void UnderACommaCulture_TheTextStaysInvariant_AndIsReadSo()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var vm = new NumericUpDownVM(1.5, 0.5, 10, 0, true);
+                var seen = new List<(double, string)> { (vm.Value, vm.StringValue) };
+
+                vm.StringValue = "2.5";
+                seen.Add((vm.Value, vm.StringValue));
+                vm.UpCommand.Execute(null);
+                seen.Add((vm.Value, vm.StringValue));
+
+                Assert.Equal(new[] { (1.5, "1.5"), (2.5, "2.5"), (3d, "3") }, seen);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Theory]

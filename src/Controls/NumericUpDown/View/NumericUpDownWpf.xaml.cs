@@ -84,6 +84,14 @@ namespace FTM.UI.Controls.NumericUpDown.View
         {
             ViewModel.PropertyChanged -= ViewModelOnPropertyChanged;
             Unloaded -= OnUnloaded;
+            Loaded += OnLoaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            Loaded -= OnLoaded;
+            ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
+            Unloaded += OnUnloaded;
         }
 
         private void ViewModelOnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

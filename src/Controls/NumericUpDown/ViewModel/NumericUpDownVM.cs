@@ -35,7 +35,7 @@ namespace FTM.UI.Controls.NumericUpDown.ViewModel
             set
             {
                 var valueToDouble = 0.0;
-                double.TryParse(value, out valueToDouble);
+                double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out valueToDouble);
                 if (!IsValidInputNumber(value) || valueToDouble > MaxValue || valueToDouble < MinValue)
                 {
                     return;
@@ -73,9 +73,9 @@ namespace FTM.UI.Controls.NumericUpDown.ViewModel
                 }
 
                 _value = value;
-                if (IsValid && Math.Abs(Convert.ToDouble(StringValue) - value) >= double.Epsilon)
+                if (IsValid && Math.Abs(Convert.ToDouble(StringValue, CultureInfo.InvariantCulture) - value) >= double.Epsilon)
                 {
-                    StringValue = value.ToString();
+                    StringValue = value.ToString(CultureInfo.InvariantCulture);
                 }
 
                 RaisePropertyChanged(nameof(Value));
@@ -152,11 +152,11 @@ namespace FTM.UI.Controls.NumericUpDown.ViewModel
         public NumericUpDownVM(double value = 1d, double step = 1d, double maxValue = 100d, double minValue = 0d, bool allowDecimal = false)
         {
             Value = value;
-            StringValue = value.ToString();
             Step = step;
             MaxValue = maxValue;
             MinValue = minValue;
             AllowDecimal = allowDecimal;
+            StringValue = value.ToString(CultureInfo.InvariantCulture);
             IsValid = value <= maxValue && value >= minValue;
 
             UpCommand = new RelayCommandEx(UpExecute, UpCanExecute);
