@@ -28,7 +28,7 @@ namespace FTM.UI.Behaviors
                 var colCount = gridView.Columns.Count;
                 var adjWidth = AssociatedObject.ActualWidth;
 
-                if (AssociatedObject.Descendants().FirstOrDefault(d => d is ScrollBar && ((ScrollBar)d).Orientation == Orientation.Vertical) is ScrollBar vertSB)
+                if (AssociatedObject.Descendants().FirstOrDefault(d => d is ScrollBar && ((ScrollBar)d).Orientation == Orientation.Vertical) is ScrollBar vertSB && vertSB.Visibility == Visibility.Visible)
                 {
                     adjWidth -= vertSB.Width + FUDGE_FACTOR;
                 }

@@ -40,6 +40,11 @@ namespace FTM.UI.Behaviors
 
             if (id._ignoreSelectedItemsPropertyChanged > 0)
             {
+                //the selection handler made this list and fills it itself: only listen to it
+                if (e.NewValue is INotifyCollectionChanged createdCollection)
+                {
+                    createdCollection.CollectionChanged += id.NotifySelectedItemsChanged_CollectionChanged;
+                }
                 return;
             }
             var oldCollection = (IList)e.OldValue;
@@ -93,7 +98,7 @@ namespace FTM.UI.Behaviors
             {
                 if (AssociatedObject.SelectionMode == SelectionMode.Single)
                 {
-                    AssociatedObject.SelectedItem = ((IEnumerable<object>)sender).FirstOrDefault();
+                    AssociatedObject.SelectedItem = ((IEnumerable)sender).Cast<object>().FirstOrDefault();
                 }
                 else
                 {
@@ -103,7 +108,7 @@ namespace FTM.UI.Behaviors
                             
                             for (var i = 0; i < e.NewItems.Count; i++)
                             {
-                                AssociatedObject.SelectedItems.Insert(e.NewStartingIndex + i, e.NewItems[i]);
+                                AssociatedObject.SelectedItems.Insert(Math.Min(e.NewStartingIndex + i, AssociatedObject.SelectedItems.Count), e.NewItems[i]);
                             }
                             break;
                         case NotifyCollectionChangedAction.Remove:
@@ -172,9 +177,15 @@ namespace FTM.UI.Behaviors
                                 {
                                     var list = Activator.CreateInstance(prop.PropertyType);
                                     prop.SetValue(bindingExpression.ResolvedSource, list);
+                                    //the source may not tell the binding of the new list
+                                    SetCurrentValue(SelectedItemsProperty, list);
                                 }
                             }
                         }
+                    }
+                    if (SelectedItems == null)
+                    {
+                        return;
                     }
                 }
 
