@@ -86,7 +86,7 @@ namespace FTM.UI.Converters
                             str = string.Format(FTM.UI.Properties.Resources.GeneralEventFormat,
                                 Convert(evt, targetType, Date, culture), Convert(evt, targetType, Place, culture));
                         }
-                        else if (evt.Date != null)
+                        else if (!string.IsNullOrEmpty(evt.Date))
 						{
                             str = (string)Convert(evt, targetType, Date, culture);
                         }
@@ -135,7 +135,7 @@ namespace FTM.UI.Converters
             else
                 return name;
 
-            return null;
+            return name;
         }
 
         private string GetLabel(Event evt)

@@ -189,7 +189,7 @@ namespace FTM.UI.FamilySearch
 
 		public bool ExistingOrdinances
 		{
-			get { return Ordinances.Any(ordinance => ordinance.Item1 != null); }
+			get { return Ordinances?.Any(ordinance => ordinance.Item1 != null) ?? false; }
 		}
 
 		public string FamilySearchId

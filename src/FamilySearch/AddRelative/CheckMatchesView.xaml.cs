@@ -126,7 +126,7 @@ namespace FTM.UI.FamilySearch.AddRelative
       /// </summary>
       /// <param name="x">FamilyRelation to compare.</param>
       /// <param name="y">FamilyRelation to compare.</param>
-      /// <returns>1 if the name proximity of Y to the source person is at least that of X; otherwise, -1 (0 if either cannot be compared).</returns>
+      /// <returns>1 if the name proximity of Y to the source person is greater than that of X, -1 if it is less, 0 if they are equal or either cannot be compared.</returns>
       public int Compare(object x, object y)
       {
         var xRelation = x as FamilyRelation;
@@ -153,7 +153,7 @@ namespace FTM.UI.FamilySearch.AddRelative
         // ReSharper restore PossibleNullReferenceException
         var yName = yPerson.Names.FirstOrDefault();
         var yProximity = _compareService.Compare(yName, _nameToMatch, yPerson, _personToMatch, null);
-        return xProximity.CompareTo(yProximity) <= 0 ? 1 : -1;
+        return yProximity.CompareTo(xProximity);
       }
 
       /// <summary>

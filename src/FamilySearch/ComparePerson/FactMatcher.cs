@@ -207,8 +207,8 @@ namespace FTM.UI.FamilySearch.ComparePerson
                             continue;
                         }
 
-                        spouseFTMId = childFTM.Identifiers.FirstOrDefault(id => id.Type == IdentifierType.FamilySearch);
-                        if (spouseFTMId == null)
+                        var childFTMId = childFTM.Identifiers.FirstOrDefault(id => id.Type == IdentifierType.FamilySearch);
+                        if (childFTMId == null)
                         {
                             continue;
                         }
@@ -225,7 +225,7 @@ namespace FTM.UI.FamilySearch.ComparePerson
                             }
 
                             spouseFSId = child2FS.Identifiers.FirstOrDefault(id => id.Type == IdentifierType.FamilySearch);
-                            if (!Equals(spouseFSId, spouseFTMId))
+                            if (!Equals(spouseFSId, childFTMId))
                             {
                                 continue;
                             }
