@@ -132,8 +132,6 @@ namespace FTM.UI.Converters
                 if (!string.IsNullOrEmpty(fsId))
                     return string.Format("{0}   FSID: {1}", name, fsId);
             }
-            else
-                return name;
 
             return name;
         }
