@@ -36,14 +36,14 @@ namespace FTM.UI.Behaviors
 
         private static void OnSelectedItemsPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var id = (MultipleSelectionBindingBehavior)d;
+            var behavior = (MultipleSelectionBindingBehavior)d;
 
-            if (id._ignoreSelectedItemsPropertyChanged > 0)
+            if (behavior._ignoreSelectedItemsPropertyChanged > 0)
             {
                 //the selection handler made this list and fills it itself: only listen to it
                 if (e.NewValue is INotifyCollectionChanged createdCollection)
                 {
-                    createdCollection.CollectionChanged += id.NotifySelectedItemsChanged_CollectionChanged;
+                    createdCollection.CollectionChanged += behavior.NotifySelectedItemsChanged_CollectionChanged;
                 }
                 return;
             }
@@ -52,7 +52,7 @@ namespace FTM.UI.Behaviors
             {
                 if (oldCollection is INotifyCollectionChanged notifyCollectionChanged)
                 {
-                    notifyCollectionChanged.CollectionChanged -= id.NotifySelectedItemsChanged_CollectionChanged;
+                    notifyCollectionChanged.CollectionChanged -= behavior.NotifySelectedItemsChanged_CollectionChanged;
                 }
             }
 
@@ -60,29 +60,29 @@ namespace FTM.UI.Behaviors
             var newCollection = (IList)e.NewValue;
             if (newCollection != null)
             {
-                id._ignoreLbSelectionChanged++;
+                behavior._ignoreLbSelectionChanged++;
                 try
                 {
-                    if (id.AssociatedObject.SelectionMode != SelectionMode.Single)
+                    if (behavior.AssociatedObject.SelectionMode != SelectionMode.Single)
                     {
-                        id.AssociatedObject.SelectedItems.Clear();
+                        behavior.AssociatedObject.SelectedItems.Clear();
                         foreach (var i in newCollection)
                         {
-                            id.AssociatedObject.SelectedItems.Add(i);
+                            behavior.AssociatedObject.SelectedItems.Add(i);
                         }
                     }
                     else if (newCollection.Count > 0)
                     {
-                        id.AssociatedObject.SelectedItem = newCollection[0];
+                        behavior.AssociatedObject.SelectedItem = newCollection[0];
                     }
                     if (newCollection is INotifyCollectionChanged notifyCollectionChanged)
                     {
-                        notifyCollectionChanged.CollectionChanged += id.NotifySelectedItemsChanged_CollectionChanged;
+                        notifyCollectionChanged.CollectionChanged += behavior.NotifySelectedItemsChanged_CollectionChanged;
                     }
                 }
                 finally
                 {
-                    id._ignoreLbSelectionChanged--;
+                    behavior._ignoreLbSelectionChanged--;
                 }
             }
         }

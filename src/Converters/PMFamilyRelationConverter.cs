@@ -148,11 +148,11 @@ namespace FTM.UI.Converters
 						{
 							return string.Empty;
 						}
-						Person person2 = container.GetPerson(familyRelation.TargetGid);
+						Person personDeath = container.GetPerson(familyRelation.TargetGid);
 
-						if (person2 != null)
+						if (personDeath != null)
 						{
-							return _personConverter.Convert(person2, targetType, Death, culture);
+							return _personConverter.Convert(personDeath, targetType, Death, culture);
 						}
 						return string.Empty;
 
@@ -161,11 +161,11 @@ namespace FTM.UI.Converters
 						{
 							return global::MyFamily.Shared.Properties.Resources.SexUnknown;
 						}
-						Person person3 = container.GetPerson(familyRelation.TargetGid);
+						Person personSex = container.GetPerson(familyRelation.TargetGid);
 
-						if (person3 != null)
+						if (personSex != null)
 						{
-							return _personConverter.Convert(person3, targetType, Sex, culture);
+							return _personConverter.Convert(personSex, targetType, Sex, culture);
 						}
 						return global::MyFamily.Shared.Properties.Resources.SexUnknown;
 
@@ -198,9 +198,9 @@ namespace FTM.UI.Converters
 								return string.Empty;
 							}
 
-							Event birth = person.Events.FirstOrDefault(e => e.Type == EventType.Death);
+							Event death = person.Events.FirstOrDefault(e => e.Type == EventType.Death);
 
-							return _eventConverter.Convert(birth, targetType, General, culture);
+							return _eventConverter.Convert(death, targetType, General, culture);
 						}
 
 					case ChildType:

@@ -16,10 +16,10 @@ namespace FTM.UI.FamilySearch
 		private void ConnectedFilter(object sender, FilterEventArgs e)
 		{
 			var relationship = e.Item as FamilyRelation;
-			var connectPersonView = DataContext as ConnectPersonViewModel;
-			if (relationship != null && connectPersonView != null && connectPersonView.Destination != null)
+			var connectPersonViewModel = DataContext as ConnectPersonViewModel;
+			if (relationship != null && connectPersonViewModel != null && connectPersonViewModel.Destination != null)
 			{
-				var person = connectPersonView.Destination.GetPerson(relationship.TargetGid);
+				var person = connectPersonViewModel.Destination.GetPerson(relationship.TargetGid);
 				if (person != null)
 				{
 					e.Accepted = person.Identifiers.Any(id => id.Type == IdentifierType.Persistent);
@@ -30,10 +30,10 @@ namespace FTM.UI.FamilySearch
 		private void NotConnectedFilter(object sender, FilterEventArgs e)
 		{
 			var relationship = e.Item as FamilyRelation;
-			var connectPersonView = DataContext as ConnectPersonViewModel;
-			if (relationship != null && connectPersonView != null && connectPersonView.Destination != null)
+			var connectPersonViewModel = DataContext as ConnectPersonViewModel;
+			if (relationship != null && connectPersonViewModel != null && connectPersonViewModel.Destination != null)
 			{
-				var person = connectPersonView.Destination.GetPerson(relationship.TargetGid);
+				var person = connectPersonViewModel.Destination.GetPerson(relationship.TargetGid);
 				if (person != null)
 				{
 					e.Accepted = !person.Identifiers.Any(id => id.Type == IdentifierType.Persistent);

@@ -54,40 +54,40 @@ namespace FTM.UI.FamilySearch.AddRelative
     public int Compare(object x, object y)
     {
       ListSortType sortType;
-      string relation1, relation2;
+      string xText, yText;
       switch (SortColumn)
       {
         case ListSortColumn.Name:
           sortType = ListSortType.String;
-          relation1 = GetRelationObject(x, "P");
-          relation2 = GetRelationObject(y, "P");
+          xText = GetRelationObject(x, "P");
+          yText = GetRelationObject(y, "P");
           break;
         case ListSortColumn.Relation:
           sortType = ListSortType.String;
-          relation1 = GetRelationObject(x, "T");
-          relation2 = GetRelationObject(y, "T");
+          xText = GetRelationObject(x, "T");
+          yText = GetRelationObject(y, "T");
           break;
         case ListSortColumn.FSID:
           sortType = ListSortType.String;
-          relation1 = GetRelationObject(x, "ID");
-          relation2 = GetRelationObject(y, "ID");
+          xText = GetRelationObject(x, "ID");
+          yText = GetRelationObject(y, "ID");
           break;
         case ListSortColumn.Birth:
           sortType = ListSortType.Date;
-          relation1 = GetRelationObject(x, "B");
-          relation2 = GetRelationObject(y, "B");
+          xText = GetRelationObject(x, "B");
+          yText = GetRelationObject(y, "B");
           break;
         case ListSortColumn.Death:
           sortType = ListSortType.Date;
-          relation1 = GetRelationObject(x, "D");
-          relation2 = GetRelationObject(y, "D");
+          xText = GetRelationObject(x, "D");
+          yText = GetRelationObject(y, "D");
           break;
         default:
           return 0;
       }
 
       DateTime date1, date2;
-      if (sortType == ListSortType.Date && DateTime.TryParse(relation1, out date1) && DateTime.TryParse(relation2, out date2))
+      if (sortType == ListSortType.Date && DateTime.TryParse(xText, out date1) && DateTime.TryParse(yText, out date2))
       {
         switch (SortDirection)
         {
@@ -101,23 +101,23 @@ namespace FTM.UI.FamilySearch.AddRelative
       switch (SortDirection)
       {
         case ListSortDirection.Ascending:
-          return string.Compare(relation1, relation2, StringComparison.CurrentCulture);
+          return string.Compare(xText, yText, StringComparison.CurrentCulture);
         default:
-          return string.Compare(relation2, relation1, StringComparison.CurrentCulture);
+          return string.Compare(yText, xText, StringComparison.CurrentCulture);
       }
     }
 
     /// <summary>
     /// Gets the relation object.
     /// </summary>
-    /// <param name="z">The z.</param>
+    /// <param name="relation">The family relation.</param>
     /// <param name="parameter">The parameter.</param>
     /// <returns>
     /// The string of the relation object.
     /// </returns>
-    private string GetRelationObject(object z, string parameter)
+    private string GetRelationObject(object relation, string parameter)
     {
-      return _converter.Convert(new[] { z, DataContextContainer }, null, parameter, CultureInfo.CurrentCulture).ToString();
+      return _converter.Convert(new[] { relation, DataContextContainer }, null, parameter, CultureInfo.CurrentCulture).ToString();
     }
   }
 

@@ -35,8 +35,8 @@ namespace FTM.UI.FamilySearch.ComparePerson
             _containerFTM = personFTM;
             _containerFS = personFS;
 
-            _personFTM = ((FTM.UI.Models.Container)(object)personFTM).Root;
-            _personFS = ((FTM.UI.Models.Container)(object)personFS).Root;
+            _personFTM = ((FTM.UI.Models.Container)personFTM).Root;
+            _personFS = ((FTM.UI.Models.Container)personFS).Root;
 
             _compareService = new EntityCompareService();
 
@@ -64,13 +64,13 @@ namespace FTM.UI.FamilySearch.ComparePerson
                 matchThreshold = 1;
             }
 
-            var pt = _personFTM.GetType().GetProperties().FirstOrDefault(t => t.PropertyType == typeof(List<T>));
-            if (pt == null)
+            var property = _personFTM.GetType().GetProperties().FirstOrDefault(t => t.PropertyType == typeof(List<T>));
+            if (property == null)
             {
                 return null;
             }
 
-            var factsFTM = pt.GetValue(_personFTM) as List<T>;
+            var factsFTM = property.GetValue(_personFTM) as List<T>;
             if (factsFTM == null)
             {
                 return null;
@@ -78,13 +78,13 @@ namespace FTM.UI.FamilySearch.ComparePerson
 
             var copyFactsFTM = new List<T>(factsFTM);
 
-            pt = _personFS.GetType().GetProperties().FirstOrDefault(t => t.PropertyType == typeof(List<T>));
-            if (pt == null)
+            property = _personFS.GetType().GetProperties().FirstOrDefault(t => t.PropertyType == typeof(List<T>));
+            if (property == null)
             {
                 return null;
             }
 
-            var factsFS = pt.GetValue(_personFS) as List<T>;
+            var factsFS = property.GetValue(_personFS) as List<T>;
             if (factsFS == null)
             {
                 return null;
@@ -173,9 +173,9 @@ namespace FTM.UI.FamilySearch.ComparePerson
                 List<Tuple<FamilyRelation, FamilyRelation>> matchedChildren = new List<Tuple<FamilyRelation, FamilyRelation>>();
                 FamilyRelationList unmatchedChildrenFTM = null;
                 FamilyRelationList unmatchedChildrenFS = null;
-                foreach (var fs in factsFS)
+                foreach (var factFS in factsFS)
                 {
-                    var relationFS = fs as FamilyRelation;
+                    var relationFS = factFS as FamilyRelation;
                     if (relationFS == null || (relationFS.Type != FamilyRelationType.Husband && relationFS.Type != FamilyRelationType.Wife))
                     {
                         continue;
@@ -191,17 +191,17 @@ namespace FTM.UI.FamilySearch.ComparePerson
 
                     CheckForExactMatch(relation, relationFS, 1f);
 
-                    bestMatch = fs;
+                    bestMatch = factFS;
                     matchedWeddingEvents = MatchedFacts(spouseFTM.Events.Where(evt => evt.Type == EventType.Marriage && evt.TargetGid == _personFTM.Gid).ToList(), spouseFS.Events.Where(evt => evt.Type == EventType.Marriage && evt.TargetGid == _personFS.Gid).ToList(), matchThreshold);
-                    List<FamilyRelation> spouseChildrenFTM = spouseFTM.Family.Where(relation2 => relation2.Type == FamilyRelationType.Child).ToList();
-                    List<FamilyRelation> spouseChildrenFS = spouseFS.Family.Where(relation2 => relation2.Type == FamilyRelationType.Child).ToList();
+                    List<FamilyRelation> spouseChildrenFTM = spouseFTM.Family.Where(childRelation => childRelation.Type == FamilyRelationType.Child).ToList();
+                    List<FamilyRelation> spouseChildrenFS = spouseFS.Family.Where(childRelation => childRelation.Type == FamilyRelationType.Child).ToList();
                     unmatchedChildrenFTM = new FamilyRelationList(spouseChildrenFTM);
                     unmatchedChildrenFS = new FamilyRelationList(spouseChildrenFS);
                     foreach (var child in spouseChildrenFTM)
                     {
                         var childFTM = _containerFTM.GetPerson(child.TargetGid);
                         
-                        if (childFTM.Family.FirstOrDefault(relation2 => (relation2.Type == FamilyRelationType.Father || relation2.Type == FamilyRelationType.Mother) && relation2.TargetGid == _personFTM.Gid) == null)
+                        if (childFTM.Family.FirstOrDefault(parentRelation => (parentRelation.Type == FamilyRelationType.Father || parentRelation.Type == FamilyRelationType.Mother) && parentRelation.TargetGid == _personFTM.Gid) == null)
                         {
                             unmatchedChildrenFTM.Remove(child);
                             continue;
@@ -214,24 +214,24 @@ namespace FTM.UI.FamilySearch.ComparePerson
                         }
 
                         FamilyRelation matchedChild = null;
-                        foreach (var child2 in spouseChildrenFS)
+                        foreach (var fsChild in spouseChildrenFS)
                         {
-                            var child2FS = _containerFS.GetPerson(child2.TargetGid);
+                            var childFS = _containerFS.GetPerson(fsChild.TargetGid);
 
-                            if (child2FS.Family.FirstOrDefault(relation2 => (relation2.Type == FamilyRelationType.Father || relation2.Type == FamilyRelationType.Mother) && relation2.TargetGid == _personFS.Gid) == null)
+                            if (childFS.Family.FirstOrDefault(parentRelation => (parentRelation.Type == FamilyRelationType.Father || parentRelation.Type == FamilyRelationType.Mother) && parentRelation.TargetGid == _personFS.Gid) == null)
                             {
-                                unmatchedChildrenFS.Remove(child2);
+                                unmatchedChildrenFS.Remove(fsChild);
                                 continue;
                             }
 
-                            spouseFSId = child2FS.Identifiers.FirstOrDefault(id => id.Type == IdentifierType.FamilySearch);
-                            if (!Equals(spouseFSId, childFTMId))
+                            var childFSId = childFS.Identifiers.FirstOrDefault(id => id.Type == IdentifierType.FamilySearch);
+                            if (!Equals(childFSId, childFTMId))
                             {
                                 continue;
                             }
 
-                            CheckForExactMatch(child, child2, 1f);
-                            matchedChild = child2;
+                            CheckForExactMatch(child, fsChild, 1f);
+                            matchedChild = fsChild;
                         }
                         matchedChildren.Add(matchedChild != null ? new Tuple<FamilyRelation, FamilyRelation>(child, matchedChild) : new Tuple<FamilyRelation, FamilyRelation>(child, null));
                         unmatchedChildrenFTM.Remove(child);
@@ -263,16 +263,16 @@ namespace FTM.UI.FamilySearch.ComparePerson
                 float bestScore = 0.0f;
                 foreach (var fact in factsFTM)
                 {
-                    foreach (var fact2 in factsFS)
+                    foreach (var factFS in factsFS)
                     {
                         if (matchThreshold < 0)
                         {
                             bestMatchFTM = fact;
-                            bestMatchFS = fact2;
+                            bestMatchFS = factFS;
                             continue;
                         }
 
-                        var score = _compareService.Compare(fact, fact2, _personFTM, _personFS);
+                        var score = _compareService.Compare(fact, factFS, _personFTM, _personFS);
                         if (score <= bestScore || score < matchThreshold)
                         {
                             continue;
@@ -280,7 +280,7 @@ namespace FTM.UI.FamilySearch.ComparePerson
 
                         bestScore = score;
                         bestMatchFTM = fact;
-                        bestMatchFS = fact2;
+                        bestMatchFS = factFS;
                     }
                 }
 
