@@ -128,15 +128,40 @@ namespace FTM.UI.FamilySearch
 				IList<Tuple<Event, Event>> assignedOrdinances = new List<Tuple<Event, Event>>();
 				IList<Tuple<Event, Event>> newOrdinances = new List<Tuple<Event, Event>>();
 
-				foreach (Event srcOrdinance in destOrdinances.Where(e => fsUtilities.LDSOrdinances.ContainsKey(e.Type)))
+				foreach (Event destOrdinance in destOrdinances.Where(e => fsUtilities.LDSOrdinances.ContainsKey(e.Type)))
+				{
+					float bestConfidence = 0.0f;
+					Event bestMatch = null;
+					EventType type = destOrdinance.Type;
+
+					foreach (Event srcOrdinance in srcOrdinances.Where(e => e.Type == type))
+					{
+						float confidence = entityService.Compare(destOrdinance, srcOrdinance, Destination, Source, null);
+						if ((confidence > bestConfidence) && (confidence >= 0.75))
+						{
+							bestConfidence = confidence;
+							bestMatch = srcOrdinance;
+						}
+					}
+
+					// Check that if types are FamilySearch Id, the matching src has an FSID... and do nothing otherwise.
+					if (type == EventType.FamilySearchId)
+					{
+						bestMatch = fsUtilities.CheckForMatchingFsId(bestMatch, destOrdinance, Source, Destination);
+					}
+
+					assignedOrdinances.Add(new Tuple<Event, Event>(destOrdinance, bestMatch));
+				}
+                
+				foreach (Event srcOrdinance in srcOrdinances.Where(e => fsUtilities.LDSOrdinances.ContainsKey(e.Type)))
 				{
 					float bestConfidence = 0.0f;
 					Event bestMatch = null;
 					EventType type = srcOrdinance.Type;
-
-					foreach (Event destOrdinance in srcOrdinances.Where(e => e.Type == type))
+                    
+					foreach (Event destOrdinance in destOrdinances.Where(e => e.Type == type))
 					{
-						float confidence = entityService.Compare(srcOrdinance, destOrdinance, Destination, Source, null);
+						float confidence = entityService.Compare(srcOrdinance, destOrdinance, Source, Destination, null);
 						if ((confidence > bestConfidence) && (confidence >= 0.75))
 						{
 							bestConfidence = confidence;
@@ -147,42 +172,16 @@ namespace FTM.UI.FamilySearch
 					// Check that if types are FamilySearch Id, the matching dest has an FSID... and do nothing otherwise.
 					if (type == EventType.FamilySearchId)
 					{
-						bestMatch = fsUtilities.CheckForMatchingFsId(bestMatch, srcOrdinance, Source, Destination);
+						bestMatch = fsUtilities.CheckForMatchingFsId(bestMatch, srcOrdinance, Destination, Source);
 					}
 
-					assignedOrdinances.Add(new Tuple<Event, Event>(srcOrdinance, bestMatch));
-				}
-                
-				foreach (Event secondDestOrdinance in srcOrdinances.Where(e => fsUtilities.LDSOrdinances.ContainsKey(e.Type)))
-				{
-					float bestConfidence = 0.0f;
-					Event bestMatch = null;
-					EventType type = secondDestOrdinance.Type;
-                    
-					foreach (Event source in destOrdinances.Where(e => e.Type == type))
-					{
-						float confidence = entityService.Compare(secondDestOrdinance, source, Source, Destination, null);
-						if ((confidence > bestConfidence) && (confidence >= 0.75))
-						{
-							bestConfidence = confidence;
-							bestMatch = source;
-						}
-					}
-
-					// Check that if types are FamilySearch Id, the matching src has an FSID... and do nothing otherwise.
-					if (type == EventType.FamilySearchId)
-					{
-						bestMatch = fsUtilities.CheckForMatchingFsId(bestMatch, secondDestOrdinance, Destination, Source);
-					}
-
-					newOrdinances.Add(new Tuple<Event, Event>(bestMatch, secondDestOrdinance));
+					newOrdinances.Add(new Tuple<Event, Event>(bestMatch, srcOrdinance));
 				}
 
-				var unionOrdinances = assignedOrdinances.Union(newOrdinances, 
+				_ordinances = assignedOrdinances.Union(newOrdinances, 
 						new InlineComparer((a, b) => (a.Item1 != null) && (a.Item2 != null) && (a.Item1.Id == b.Item1.Id) && (a.Item2.Id == b.Item2.Id),
 												a => ((a.Item1 == null) ? 0 : a.Item1.GetHashCode()) ^ ((a.Item2 == null) ? 0 : a.Item2.GetHashCode())));
 
-				_ordinances = unionOrdinances;
 				return _ordinances;
 			}
 		}

@@ -84,8 +84,7 @@ namespace FTM.UI.FamilySearch.AddRelative
         Parents.Visibility = Visibility.Visible;
 
         personToLink.Add(_basePerson);
-        var saveRelativeParentsCount = _vm.SaveRelativeParents.Count;
-        switch (saveRelativeParentsCount)
+        switch (_vm.SaveRelativeParents.Count)
         {
           case 1:
             {
@@ -221,15 +220,15 @@ namespace FTM.UI.FamilySearch.AddRelative
     /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
     private void optParent_Checked(object sender, RoutedEventArgs e)
     {
-      var source = new List<Person> { _basePerson };
-      var source2 = sender as RadioButton;
-      if (source2 != null)
+      var personToLink = new List<Person> { _basePerson };
+      var radioButton = sender as RadioButton;
+      if (radioButton != null)
       {
-        var fp = source2.Tag as Person;
-        source.Add(fp);
+        var parent = radioButton.Tag as Person;
+        personToLink.Add(parent);
       }
 
-      _vm.SaveRelativeParentsToLink = source;
+      _vm.SaveRelativeParentsToLink = personToLink;
     }
 
     /// <summary>
