@@ -26,7 +26,7 @@ namespace FTM.UI
 
         public static readonly DependencyProperty DataContextProperty =
             FrameworkElement.DataContextProperty.AddOwner(
-                typeof(DataContextSpy), new PropertyMetadata((object)null, (PropertyChangedCallback)null, OnCoerceDataContext));
+                typeof(DataContextSpy), new PropertyMetadata(null, null, OnCoerceDataContext));
 
         public DataContextSpy()
         {

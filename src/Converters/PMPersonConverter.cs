@@ -152,7 +152,7 @@ namespace FTM.UI.Converters
 							string birthDate = birth != null ? birth.Date : null;
 							string deathDate = death != null ? death.Date : null;
 
-							return $"{@birthDate} - {@deathDate}";
+							return $"{birthDate} - {deathDate}";
                         }
                         return string.Empty;
                 }
