@@ -75,7 +75,7 @@ namespace FTM.UI.Controls.NumericUpDown.View
         public NumericUpDownWpf()
         {
             InitializeComponent();
-            ViewModel = new NumericUpDownVM(Value, Step, MinValue, MaxValue, AllowDecimal);
+            ViewModel = new NumericUpDownVM(Value, Step, MaxValue, MinValue, AllowDecimal);
             ViewModel.PropertyChanged += ViewModelOnPropertyChanged;
             Unloaded += OnUnloaded;
         }
