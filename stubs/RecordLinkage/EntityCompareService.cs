@@ -69,17 +69,11 @@ namespace RecordLinkage
     }
 
     /// <summary>
-    /// Turns a date text into yyyy-MM-dd.
+    /// Reads a date text: the formal +yyyy-MM-dd (the sign optional) or any invariant date.
     /// </summary>
     public class Iso8601DateNormalizer
     {
         private static readonly Regex Formal = new Regex(@"^[+]?(\d{4}-\d{2}-\d{2})$");
-
-        /// <returns>The date as yyyy-MM-dd, or null when the text is no full date.</returns>
-        public string Normalize(string text)
-        {
-            return TryRead(text, out var date) ? date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : null;
-        }
 
         internal bool TryRead(string text, out DateTime date)
         {
